@@ -12,7 +12,7 @@ using Zero.Games.Engine.Components;
 namespace CoTuong.Parts
 {
     using Games.Base.Messages;
-    using static Messages;
+    using Messages;
     /// <summary>
     /// The 90-square board, 10 rows of 9, indexed row by row. Moves are queued and animated one at
     /// a time.
@@ -248,7 +248,7 @@ namespace CoTuong.Parts
                     MaybeMove(true);
                 });
             from.ToEmpty();
-            _selected.ToNull();
+            _selected = null;
             ClearSuggest();
         }
         /// <summary>

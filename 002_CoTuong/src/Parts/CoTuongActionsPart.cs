@@ -2,7 +2,7 @@ using Games.Base;
 using Games.Base.Components;
 using Zero.Bus;
 using Zero.Games.Engine;
-using static CoTuong.Messages;
+using CoTuong.Messages;
 using Zero.Games.Engine.Components;
 using CoTuong.Components;
 using Games.Base.Data;

@@ -5,7 +5,7 @@ using Games.Base.Tutorial;
 using Zero.Bus;
 using Zero.Core.Kernel;
 using Zero.Games.Engine;
-using static CoTuong.Messages;
+using CoTuong.Messages;
 namespace CoTuong.Tutorial
 {
 public class CoTutCoBan : TutorialController
