@@ -258,6 +258,7 @@ namespace Zero.Games.Engine.Components
                 if (!_scenes.TryGetValue(state, out var scene))
                 {
                     scene = _scenes[state] = create();
+                    Console.WriteLine("scene {0} created", scene.GetType().Name);
                     scene.Init(this);
                     scene.Load();
                 }

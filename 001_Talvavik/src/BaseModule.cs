@@ -130,6 +130,7 @@ namespace Talvavik
 			Bind<ISettingModule, DynamicSettingModule> ().InSingletonScope ();
 			Bind<IApplicationTracking, ApplicationTracking>().InSingletonScope();
 			Bind<SingleNotification, SingleNotification> ().InSingletonScope ();
+			Bind<ISceneManager, SceneManager> ().InSingletonScope ();
 		}
 
 		/// <summary>

@@ -11,8 +11,8 @@ namespace Talvavik
     /// </summary>
     class LogicScene : ILogicScene
     {
-        IList<Zero.Games.Engine.Components.IComponent> _components;
-        void Add (Zero.Games.Engine.Components.IComponent c)
+        IList<Zero.Games.Engine.Components.IComponent> _components = new List<Zero.Games.Engine.Components.IComponent> ();
+        public void Add (Zero.Games.Engine.Components.IComponent c)
         {
             _components.Add (c);
         }
@@ -43,6 +43,7 @@ namespace Talvavik
         {
             _bus = bus;
             _kernel = kernel;
+            Init ();
         }
 
         void Init ()
@@ -54,12 +55,12 @@ namespace Talvavik
         ILogicScene ShaceScene { get; set; }
 
         /// <summary>
-        /// CurrentScene must already be set before the first change. An unknown state throws in
-        /// NextScene after the old scene is already hidden.
+        /// The first change has no current scene to hide. An unknown state throws in NextScene after
+        /// the old scene is already hidden.
         /// </summary>
         void ChangeState (string nextState)
         {
-            CurrentScene.InActive ();
+            CurrentScene?.InActive ();
             CurrentScene = NextScene (nextState);
             CurrentScene.Active ();
         }
