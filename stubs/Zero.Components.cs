@@ -117,16 +117,23 @@ namespace Zero.Games.Engine.Components
                 if (!child.Loaded) child.Load();
         }
 
+        /// <summary>Draws the visible children, each at its place and with its alpha.</summary>
         public override void Draw(ICanvas canvas)
         {
-            var canvasAlpha = (canvas as Canvas)?.Alpha;
+            var recording = canvas as Canvas;
             foreach (var child in _children.ToArray())
             {
                 if (!child.Visible) continue;
-                if (canvas is Canvas recording) recording.Alpha = child.Alpha;
+                if (recording == null)
+                {
+                    child.Draw(canvas);
+                    continue;
+                }
+                var (offset, alpha) = (recording.Offset, recording.Alpha);
+                (recording.Offset, recording.Alpha) = (offset + child.Pos, child.Alpha);
                 child.Draw(canvas);
+                (recording.Offset, recording.Alpha) = (offset, alpha);
             }
-            if (canvas is Canvas c) c.Alpha = canvasAlpha.Value;
         }
 
         internal override bool HitTap(Vector2 at)

@@ -148,17 +148,18 @@ namespace Zero.Games.Engine
     }
 
     /// <summary>
-    /// The renderer's stand-in: it records the names of the textures and the texts drawn, in order, each
-    /// followed by "@alpha" when the component is not opaque.
+    /// The renderer's stand-in: it records what is drawn, in order: the texture's name or the text, where the
+    /// drawing component sits on the screen, and that component's alpha.
     /// </summary>
     public class Canvas : ICanvas
     {
-        public List<string> Drawn { get; } = new List<string>();
+        public List<(string What, Vector2 At, byte Alpha)> Drawn { get; } = new List<(string, Vector2, byte)>();
+        internal Vector2 Offset;
         internal byte Alpha = 255;
 
         internal void Add(string what)
         {
-            Drawn.Add(Alpha < 255 ? what + "@" + Alpha : what);
+            Drawn.Add((what, Offset, Alpha));
         }
 
         public void Draw(Quad quad, Texture texture, object source, Color color, Effect effect)
