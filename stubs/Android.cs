@@ -96,8 +96,7 @@ namespace Android.Content.PM
 {
     public enum ScreenOrientation
     {
-        Unspecified,
-        Landscape
+        Landscape = 0
     }
 }
 
@@ -128,8 +127,6 @@ namespace Android.App
 
     public enum Result
     {
-        Canceled = 0,
-        Ok = -1
     }
 
     public enum StartCommandFlags
@@ -226,9 +223,7 @@ namespace Android.App
         public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
         public void PerformResume() => OnResume();
         public void PerformPause() => OnPause();
-        public void PerformStop() => OnStop();
         public void PerformDestroy() => OnDestroy();
-        public void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
