@@ -162,7 +162,6 @@ namespace Games.Base.TopupIOS
 
 namespace Games.Base.Tutorial
 {
-    using global::Games.Base.Messages;
 
     public enum TutorialType
     {
