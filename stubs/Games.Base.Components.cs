@@ -93,10 +93,11 @@ namespace Games.Base.Components
             _texture = texture;
         }
 
-        public void SmallToBig(Vector2 size, Vector2 endSize, int duration)
+        public void SmallToBig(Vector2 pos, Vector2 size, int duration)
         {
             Visible = true;
-            Size = endSize;
+            Pos = pos;
+            Size = size;
             Console.WriteLine("{0} shown", _texture.Name);
         }
 
