@@ -1,5 +1,5 @@
 // Does Android's part for MainActivity and no more: creates it, resumes it, pumps the UI loop in real time,
-// and on Enter or end of input pauses and destroys it.
+// and on Enter or end of input pauses, stops and destroys it, as Android does.
 using System;
 using System.Diagnostics;
 using System.Threading;
@@ -24,4 +24,5 @@ while (!input.IsCompleted || clock.ElapsedMilliseconds < 500)
 }
 
 activity.PerformPause();
+activity.PerformStop();
 activity.PerformDestroy();

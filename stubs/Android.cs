@@ -223,6 +223,7 @@ namespace Android.App
         public void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
         public void PerformResume() => OnResume();
         public void PerformPause() => OnPause();
+        public void PerformStop() => OnStop();
         public void PerformDestroy() => OnDestroy();
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }

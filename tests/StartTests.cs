@@ -42,7 +42,12 @@ namespace Talvavik.Tests
                 Assert.False(BaseOptions.ActiveSound);
                 activity.PerformResume();
                 Assert.True(BaseOptions.ActiveSound);
+                activity.PerformPause();
+                activity.PerformStop();
                 activity.PerformDestroy();
+                var ended = App.Output;
+                Assert.True(ended.LastIndexOf("### OnPause") < ended.IndexOf("### OnStop"));
+                Assert.True(ended.IndexOf("### OnStop") < ended.IndexOf("### OnDestroy"));
                 Assert.Equal(Global.UserScreenTimeOut, Settings.System.GetInt(null, "screen_off_timeout"));
             }
             finally
