@@ -174,6 +174,8 @@ namespace Talvavik.Tests
 
             activity.SendBroadcast(new Intent("com.google.android.c2dm.intent.RECEIVE"));
             Assert.Empty(notifications.Posted);
+            activity.SendBroadcast(new Intent("com.google.android.c2dm.intent.RECEIVE").PutExtra("title", "x"));
+            Assert.Equal("", Assert.Single(notifications.Posted).Value.Text.Trim());
 
             activity.SendBroadcast(new Intent("com.google.android.c2dm.intent.RECEIVE").PutExtra("message", "first"));
             activity.SendBroadcast(new Intent("com.google.android.c2dm.intent.RECEIVE").PutExtra("message", "Ván mới"));

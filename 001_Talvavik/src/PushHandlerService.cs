@@ -51,9 +51,7 @@ namespace Talvavik
             
 			StringBuilder message = new StringBuilder();
 			if (intent != null && intent.Extras != null) {
-				// Throws if the extras have no "message" entry, because ToString is called on the
-				// result of Get.
-				message.AppendLine (intent.Extras.Get ("message").ToString ());
+				message.AppendLine (intent.Extras.Get ("message")?.ToString ());
                                     CreateNotification(context, "Sảnh Rồng", message.ToString());
 
 			}
