@@ -201,6 +201,7 @@ namespace Talvavik.Tests
             UiLoop.Advance(10);
             Platform.Answer(true);
             Assert.True(App.Sent<CoTuongSurrenderConfirm>().Agree);
+            Assert.Equal(Table.Opp, App.Sent<CoTuongSurrenderConfirm>().OpponentId);
 
             App.Bus.PublishMessage(new CoTuongDrawResponse { Error = -1, Agree = true });
             App.Bus.PublishMessage(new CoTuongDrawResponse { Agree = true });

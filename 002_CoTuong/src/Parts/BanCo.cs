@@ -242,8 +242,8 @@ namespace CoTuong.Parts
                     }
                     Remove(move);
                     to.Type = movedPiece;
-                    to.State = PieceState.Lastmove;
                     _lastPiece?.ToNormalState();
+                    to.State = PieceState.Lastmove;
                     _lastPiece = to;
                     MaybeMove(true);
                 });

@@ -127,10 +127,12 @@ public class CoTuongActionsPart : BasePart
     }
     void OnClientSurrenderRequest(ClientCoTuongSurrenderRequest m)
     {
+        var opp = CoTuongState.Current.Opponent;
+        if (opp == null) return;
         Platform.Confirm("Xin Thua","Chấp nhận thua cờ",c =>
         {
             if(!c) return;
-            _bus.Send(new CoTuongSurrenderConfirm{OpponentId = m.OpponentId,Agree = true});
+            _bus.Send(new CoTuongSurrenderConfirm{OpponentId = opp.Id,Agree = true});
         });
     }
     void OnSurrenderConfirmResponse(CoTuongSurrenderConfirmResponse m)
