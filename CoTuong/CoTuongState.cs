@@ -163,15 +163,15 @@ namespace CoTuong
                 var m = action.Message;
                 switch (action.Type)
                 {
-                    case 100:
+                    case CoTuongActions.GameStart:
                         var yourPieces = (YourPieces)m;
                         Bus.PublishMessage(yourPieces);
                         break;
-                    case 101:
+                    case CoTuongActions.Move:
                         var temp = new ClientCoTuongMove((BaseCoTuongMove)m);
                         cacmove.Add(temp);
                         break;
-                    case 102:
+                    case CoTuongActions.ChangeTurn:
                         var cotuongChangeTurn = (CoTuongChangeTurn)m;
                         Bus.PublishMessage(cotuongChangeTurn);
                         break;

@@ -238,7 +238,7 @@ namespace CoTuong.Components
         /// </summary>
         private static void SuggestHorseMove(BanCo state, BlockType p, int posX, int posY, List<int> r)
         {
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < HorseX.Length; i++)
             {
                 var x = posX + HorseX[i];
                 var y = posY + HorseY[i];
@@ -270,7 +270,7 @@ namespace CoTuong.Components
         private static void SuggestSoliderMove(BanCo state, BlockType p, int posX, int posY, List<int> r)
         {
             var inRanChua = posY < 5;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < TotX.Length; i++)
             {
                 var x = posX + TotX[i];
                 var y = posY + TotY[i];
@@ -295,7 +295,7 @@ namespace CoTuong.Components
         /// </summary>
         private static void SuggestElephantMove(BanCo state, BlockType p, int posX, int posY, List<int> r, bool isUp)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < CheoX.Length; i++)
             {
                 var x = posX + CheoX[i] * 2;
                 var y = posY + CheoY[i] * 2;

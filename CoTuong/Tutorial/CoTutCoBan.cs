@@ -124,7 +124,7 @@ public class CoTutCoBan : TutorialController
             ToIndex=p.T,
             EatenPiece=(int)Parts.BanCo.Instance.Pieces[p.T].Type,
             MovedPiece = (int)Parts.BanCo.Instance.Pieces[p.F].Type,
-            Error= p.Chieu?400:0
+            Error= p.Chieu?CoTuongGameError.CheckMate:0
         }
 			);
         // The opponent's reply is scheduled straight after the player's move; its RemainTime also
