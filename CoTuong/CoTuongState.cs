@@ -156,7 +156,7 @@ namespace CoTuong
         /// </summary>
         private void RePlay(List<GameAction> actions)
         {
-            var cacmove = new List<ClientCoTuongMove>();
+            var moves = new List<ClientCoTuongMove>();
             for (int i = 0; i < actions.Count; i++)
             {
                 var action = actions[i];
@@ -164,21 +164,18 @@ namespace CoTuong
                 switch (action.Type)
                 {
                     case CoTuongActions.GameStart:
-                        var yourPieces = (YourPieces)m;
-                        Bus.PublishMessage(yourPieces);
+                        Bus.PublishMessage((YourPieces)m);
                         break;
                     case CoTuongActions.Move:
-                        var temp = new ClientCoTuongMove((BaseCoTuongMove)m);
-                        cacmove.Add(temp);
+                        moves.Add(new ClientCoTuongMove((BaseCoTuongMove)m));
                         break;
                     case CoTuongActions.ChangeTurn:
-                        var cotuongChangeTurn = (CoTuongChangeTurn)m;
-                        Bus.PublishMessage(cotuongChangeTurn);
+                        Bus.PublishMessage((CoTuongChangeTurn)m);
                         break;
                 }
                 
             }
-            if (cacmove.Count > 0) Bus.Publish("replay.move", cacmove);
+            if (moves.Count > 0) Bus.Publish("replay.move", moves);
         }
 
         public CoTuongColor GetColor(long id)
@@ -187,9 +184,9 @@ namespace CoTuong
             {
                 var users = Session.Users;
                 // ReSharper disable once SuspiciousTypeConversion.Global
-                if (users[0] != null && id == Session.Users[0].Id) return CoTuongColor.White;
+                if (users[0] != null && id == users[0].Id) return CoTuongColor.White;
                 // ReSharper disable once SuspiciousTypeConversion.Global
-                if (users[1] != null && id == Session.Users[1].Id) return CoTuongColor.Black;
+                if (users[1] != null && id == users[1].Id) return CoTuongColor.Black;
             }
 
             return CoTuongColor.None;
@@ -213,15 +210,15 @@ namespace CoTuong
         /// </summary>
         public int GetSlot(long userId)
         {
-            var z = Global.OpenSession;
-            if (z == null) return -1;
+            var session = Global.OpenSession;
+            if (session == null) return -1;
             var n = 0;
-            for (int i = 0; i < z.Users.Length; i++)
+            for (int i = 0; i < session.Users.Length; i++)
             {
                 // ReSharper disable once SuspiciousTypeConversion.Global
-                if (z.Users[i] != null)
+                if (session.Users[i] != null)
                 {
-                    if (z.Users[i].Id == userId)
+                    if (session.Users[i].Id == userId)
                     {
                         return n;
                     }
@@ -238,10 +235,10 @@ namespace CoTuong
         /// </summary>
         public int MoveTime(int idx1, int idx2)
         {
-            var odIndex1 = Math.Abs(idx1 % 9 - idx2 % 9);
-            var odIndex2 = Math.Abs(idx1 / 9 - idx2 / 9);
-            var index = (int)Math.Sqrt(odIndex1 * odIndex1 + odIndex2 * odIndex2);
-            return 250 + index * 30;
+            var columns = Math.Abs(idx1 % 9 - idx2 % 9);
+            var rows = Math.Abs(idx1 / 9 - idx2 / 9);
+            var cells = (int)Math.Sqrt(columns * columns + rows * rows);
+            return 250 + cells * 30;
         }
 	}
 }

@@ -10,7 +10,7 @@ namespace Talvavik
     class MWorkModule : AbstractModule
     {
         protected override void Configure() {
-            var x = Preferences.Get (Games.Base.Strings.PartnerRef, Games.Base.AuthenticationPart.PartnerInfo.MWork);
+            Preferences.Get (Games.Base.Strings.PartnerRef, Games.Base.AuthenticationPart.PartnerInfo.MWork);
             Bind<IForumAdapter, ForumAdapter>().InSingletonScope();
             Bind<IConfig, MWorkConfig>().InSingletonScope();
             Bind<ISmsCode, MWorkSmsCode>().InSingletonScope();

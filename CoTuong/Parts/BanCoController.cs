@@ -53,8 +53,6 @@ namespace CoTuong.Parts
         /// </summary>
         void OnStart(object o)
         {
-            var m = (YourPieces) o;
-            var users = m.Users;
             if (!_isReplay)
                 _view.ResetPieces();
             _isReplay = false;
