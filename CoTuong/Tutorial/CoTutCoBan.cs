@@ -11,11 +11,11 @@ namespace CoTuong.Tutorial
 public class CoTutCoBan : TutorialController
 {
     /// <summary>
-    /// Opponent moves, replayed one per player move by PlayerMove; when empty, turn still passes
+    /// Opponent moves, replayed one per player move by OpponentMove; when empty, turn still passes
     /// with a fixed remaining time.
     /// </summary>
-    Queue<MoveDt> _playerIdx = new Queue<MoveDt>();
-    Queue<MoveDt> _yourIdx = new Queue<MoveDt>();
+    Queue<MoveDt> _opponentMoves = new Queue<MoveDt>();
+    Queue<MoveDt> _yourMoves = new Queue<MoveDt>();
     List<Vector2> _piecesPos = new List<Vector2>();
     public CoTutCoBan(TutorialLayout view, IBus bus) : base(view, bus)
     {
@@ -26,19 +26,19 @@ public class CoTutCoBan : TutorialController
     /// are from index, to index, the opponent's remaining time after that move, and an optional
     /// flag that turns into Error 400 on the move response.
     /// </summary>
-    void EnqueueIdx()
+    void EnqueueMoves()
     {
-        _yourIdx = new Queue<MoveDt>();
-        _playerIdx = new Queue<MoveDt>();
-        _yourIdx.Enqueue(new MoveDt(64, 67, 600 ));
-        _yourIdx.Enqueue(new MoveDt(82, 65, 600 ));
-        _yourIdx.Enqueue(new MoveDt(67, 31, 600,true));
-        _yourIdx.Enqueue(new MoveDt(83, 67, 600));
-        _yourIdx.Enqueue(new MoveDt(81, 72, 600));
-        _playerIdx.Enqueue(new MoveDt(19, 22, 900));
-        _playerIdx.Enqueue(new MoveDt(1, 20, 897));
-        _playerIdx.Enqueue(new MoveDt(20, 31, 894));
-        _playerIdx.Enqueue(new MoveDt(0, 1, 891));
+        _yourMoves = new Queue<MoveDt>();
+        _opponentMoves = new Queue<MoveDt>();
+        _yourMoves.Enqueue(new MoveDt(64, 67, 600 ));
+        _yourMoves.Enqueue(new MoveDt(82, 65, 600 ));
+        _yourMoves.Enqueue(new MoveDt(67, 31, 600,true));
+        _yourMoves.Enqueue(new MoveDt(83, 67, 600));
+        _yourMoves.Enqueue(new MoveDt(81, 72, 600));
+        _opponentMoves.Enqueue(new MoveDt(19, 22, 900));
+        _opponentMoves.Enqueue(new MoveDt(1, 20, 897));
+        _opponentMoves.Enqueue(new MoveDt(20, 31, 894));
+        _opponentMoves.Enqueue(new MoveDt(0, 1, 891));
     }
 
     protected override void OnShow(object m)
@@ -57,7 +57,7 @@ public class CoTutCoBan : TutorialController
     /// </summary>
     protected override void Enqueue()
     {
-		EnqueueIdx ();
+		EnqueueMoves ();
         base.Enqueue();
         Queue.Clear();
         Queue.Enqueue(new HandData("Join", "Nhấn vào đây để ngồi vào bàn chơi",new Vector2(850,130),() =>
@@ -79,20 +79,20 @@ public class CoTutCoBan : TutorialController
     }
 
     /// <summary>
-    /// Adds a Select step then a Move step for the next scripted move. The Move step captures idx,
+    /// Adds a Select step then a Move step for the next scripted move. The Move step captures move,
     /// so the closure sends the dequeued move even if the queue changes later.
     /// </summary>
     void SelectMove(int delay = 4000,bool eat=false)
     {
-        if (_yourIdx.Count == 0)
+        if (_yourMoves.Count == 0)
         {
             return;
         }
 
-        var idx = _yourIdx.Dequeue();
+        var move = _yourMoves.Dequeue();
         var guide = eat ? "Chạm vào quân của đối thủ để ăn" : "Chạm vào nơi được gợi ý để đánh quân đã chọn";
-        Queue.Enqueue(new HandData("Select", "Chạm vào quân cờ để chọn quân đó", _piecesPos[idx.F], () => OnSelect(idx.F),delay));
-        Queue.Enqueue(new HandData("Move", guide, _piecesPos[idx.T], () => OnMove(idx),500));
+        Queue.Enqueue(new HandData("Select", "Chạm vào quân cờ để chọn quân đó", _piecesPos[move.F], () => OnSelect(move.F),delay));
+        Queue.Enqueue(new HandData("Move", guide, _piecesPos[move.T], () => OnMove(move),500));
     }
     void OnStart()
     {
@@ -129,11 +129,11 @@ public class CoTutCoBan : TutorialController
 			);
         // The opponent's reply is scheduled straight after the player's move; its RemainTime also
         // becomes the player's clock through OnYourTurn.
-        PlayerMove(p.Time);
+        OpponentMove(p.Time);
     }
-    void PlayerMove(int time)
+    void OpponentMove(int time)
     {
-        if (_playerIdx.Count == 0)
+        if (_opponentMoves.Count == 0)
         {
             PublishMessage(new CoTuongChangeTurn
             {
@@ -143,24 +143,22 @@ public class CoTutCoBan : TutorialController
             });
             return;
         }
-        var idx = _playerIdx.Dequeue();
+        var move = _opponentMoves.Dequeue();
         PublishMessage(new CoTuongChangeTurn
         {
             UserId = User.Id,
             TimePerTurn = 120,
-            RemainTime = idx.Time
+            RemainTime = move.Time
         });
-        // The names are swapped: movedPiece is read from T and published as EatenPiece, and
-        // eatenPiece is read from F and published as MovedPiece. Subtracting 10 maps a type onto
-        // the other side, as in ResetPieces.
-        var movedPiece = (int)Parts.BanCo.Instance.Pieces[idx.T].Type - 10;
-        var eatenPiece = (int)Parts.BanCo.Instance.Pieces[idx.F].Type - 10;
+        // Subtracting 10 maps a type onto the other side, as in ResetPieces.
+        var eatenPiece = (int)Parts.BanCo.Instance.Pieces[move.T].Type - 10;
+        var movedPiece = (int)Parts.BanCo.Instance.Pieces[move.F].Type - 10;
         PublishMessage(new ClientCoTuongMove
         {
-            FromIndex=idx.F,
-            ToIndex = idx.T,
-            EatenPiece=movedPiece,
-            MovedPiece=eatenPiece
+            FromIndex=move.F,
+            ToIndex = move.T,
+            EatenPiece=eatenPiece,
+            MovedPiece=movedPiece
         },3000);
         OnYourTurn(time);
     }
