@@ -37,7 +37,7 @@ namespace CoTuong.Components
         private static readonly int[] BlockHorseX = { -1, 0, 0, 1, 1, 0, 0, -1 };
         private static readonly int[] BlockHorseY = { 0, -1, -1, 0, 0, 1, 1, 0 };
 
-        private static bool IsValidCord(int x, int y)
+        private static bool IsValidCoord(int x, int y)
         {
             return x >= 0 && y >= 0 && x < 9 && y < 10;
         }
@@ -70,7 +70,7 @@ namespace CoTuong.Components
                     break;
                 case BlockType.Tot:
                 case BlockType.TotDen:
-                    SuggestSoliderMove(state, type, posX, posY, moves);
+                    SuggestSoldierMove(state, type, posX, posY, moves);
                     break;
                 case BlockType.Ma:
                 case BlockType.MaDen:
@@ -107,7 +107,7 @@ namespace CoTuong.Components
             {
                 var x = posX + CrossX[i];
                 var y = posY + CrossY[i];
-                if (IsValidCord(x, y) && IsKingCorner(x, y))
+                if (IsValidCoord(x, y) && IsKingCorner(x, y))
                 {
                     var pos = y * 9 + x;
                     var type = state.GetTypeByPos(pos);
@@ -132,7 +132,7 @@ namespace CoTuong.Components
                 {
                     var x = posX + (CrossX[i] * j);
                     var y = posY + (CrossY[i] * j);
-                    if (IsValidCord(x, y))
+                    if (IsValidCoord(x, y))
                     {
                         int pos = y * 9 + x;
                         var type = state.GetTypeByPos(pos);
@@ -148,7 +148,7 @@ namespace CoTuong.Components
                         {
                             x = x + CrossX[i];
                             y = y + CrossY[i];
-                            if (IsValidCord(x, y))
+                            if (IsValidCoord(x, y))
                             {
                                 pos = y * 9 + x;
                                 type = state.GetTypeByPos(pos);
@@ -183,7 +183,7 @@ namespace CoTuong.Components
                 {
                     var x = posX + CrossX[i] * j;
                     var y = posY + CrossY[i] * j;
-                    if (IsValidCord(x, y))
+                    if (IsValidCoord(x, y))
                     {
                         var posXy = y * 9 + x;
                         var type = state.GetTypeByPos(posXy);
@@ -227,7 +227,7 @@ namespace CoTuong.Components
         private static bool ValidSy(int x, int y, bool isUp)
         {
             if (isUp)
-                return IsValidCord(x, y);
+                return IsValidCoord(x, y);
             return IsKingCorner(x, y);
         }
 
@@ -242,7 +242,7 @@ namespace CoTuong.Components
             {
                 var x = posX + HorseX[i];
                 var y = posY + HorseY[i];
-                if (!IsValidCord(x, y))
+                if (!IsValidCoord(x, y))
                     continue;
                 var pos = y * 9 + x;
                 var type = state.GetTypeByPos(pos);
@@ -267,19 +267,19 @@ namespace CoTuong.Components
         /// Sideways steps are allowed only once the soldier is in rows 0 to 4, across the river
         /// from the local side.
         /// </summary>
-        private static void SuggestSoliderMove(BanCo state, BlockType p, int posX, int posY, List<int> r)
+        private static void SuggestSoldierMove(BanCo state, BlockType p, int posX, int posY, List<int> r)
         {
-            var inRanChua = posY < 5;
+            var acrossRiver = posY < 5;
             for (int i = 0; i < TotX.Length; i++)
             {
                 var x = posX + TotX[i];
                 var y = posY + TotY[i];
                 // x differs from posX only for the sideways steps.
-                if (x != posX && !inRanChua)
+                if (x != posX && !acrossRiver)
                 {
                     continue;
                 }
-                if (IsValidCord(x, y))
+                if (IsValidCoord(x, y))
                 {
                     var pos = y * 9 + x;
                     var type = state.GetTypeByPos(pos);
@@ -323,8 +323,8 @@ namespace CoTuong.Components
         private static bool ValidTinh(int x, int y, bool isUp)
         {
             if (isUp)
-                return IsValidCord(x, y);
-            return IsValidCord(x, y) && y >= 5;
+                return IsValidCoord(x, y);
+            return IsValidCoord(x, y) && y >= 5;
         }
 
         /// <summary>

@@ -63,14 +63,14 @@ namespace CoTuong.Components
         {
             if (time > 24*3600)
                 time = 24*3600;
-            var hs = time/3600;
-            var ss = ((time%3600)/60);
-            var bs = (time%60);
-            var shs = hs > 0 ? ((hs > 9) ? hs + ":" : ("0" + hs) + ":") : "";
-            var sss = ss > 9 ? ss + "" : "0" + ss;
-            var ssb = bs > 9 ? bs + "" : "0" + bs;
+            var hours = time/3600;
+            var minutes = ((time%3600)/60);
+            var seconds = (time%60);
+            var hoursText = hours > 0 ? ((hours > 9) ? hours + ":" : ("0" + hours) + ":") : "";
+            var minutesText = minutes > 9 ? minutes + "" : "0" + minutes;
+            var secondsText = seconds > 9 ? seconds + "" : "0" + seconds;
 
-            return shs + sss + ":" + ssb;
+            return hoursText + minutesText + ":" + secondsText;
         }
 
         /// <summary>
@@ -80,18 +80,18 @@ namespace CoTuong.Components
         {
             if (time > 3600)
                 time = 3600;
-            var ss = time/60;
-            var bs = time%60;
+            var minutes = time/60;
+            var seconds = time%60;
 
-            var ssb = bs > 9 ? "" + bs : "0" + bs;
-            var sss = ss > 9 ? "" + ss : "0" + ss;
+            var secondsText = seconds > 9 ? "" + seconds : "0" + seconds;
+            var minutesText = minutes > 9 ? "" + minutes : "0" + minutes;
 
-            return sss + ":" + ssb;
+            return minutesText + ":" + secondsText;
         }
 
         public override void Draw(ICanvas canvas)
         {
-            if ((_bg) != null)
+            if (_bg != null)
                 canvas.Draw(new Quad(Vector2.Zero, Size), _bg, null, Color.White, Effect.Alpha);
             var str = ToTime(_time);
             // The text offset depends on the seat because each seat uses a different background

@@ -215,7 +215,7 @@ namespace CoTuong.Parts
         /// target square gets its new type only when the animation finishes, and then the next
         /// queued move starts.
         /// </summary>
-        void _MovePiece(int fromIdx, int toIdx, BlockType movedPiece,
+        void AnimateMove(int fromIdx, int toIdx, BlockType movedPiece,
             BlockType eatenPiece = BlockType.Empty, bool replay = false)
         {
             _chieu.Visible = false;
@@ -263,7 +263,7 @@ namespace CoTuong.Parts
             {
                 _listAction.Enqueue(() =>
                 {
-                    _MovePiece(fromIdx, toIdx,movedPiece,eatenPiece,replay);
+                    AnimateMove(fromIdx, toIdx,movedPiece,eatenPiece,replay);
                 });
             }
             MaybeMove(false);

@@ -86,12 +86,12 @@ namespace CoTuong.Parts
                 // Piece codes are offset by 10 for the other colour, so white and black pieces map
                 // to separate BlockType values.
                 var movedPiece = isWhite ? m.MovedPiece : m.MovedPiece + 10;
-                var eatingPiece = isWhite ? m.EatenPiece + 10 : m.EatenPiece;
+                var eatenPiece = isWhite ? m.EatenPiece + 10 : m.EatenPiece;
                 // Only when IsUp is set does the captured piece go to the view; otherwise the move
                 // is drawn with an empty captured piece.
                 if (CoTuongState.Current.IsUp)
                 {
-                    _view.MovePiece(fIndex, tIndex, (BlockType) movedPiece, (BlockType) eatingPiece);
+                    _view.MovePiece(fIndex, tIndex, (BlockType) movedPiece, (BlockType) eatenPiece);
                 }
                 else
                 {
