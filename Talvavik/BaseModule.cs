@@ -65,7 +65,7 @@ namespace Talvavik
 						login = "login-scene",						
 						signup = "signup-scene",
 						sessScene = "session-scene",
-						myqset = "quest-scene",
+						quest = "quest-scene",
 						sicbo = "sicbo_scene",
 						menu = "option",
 						chatscene = "chat-scene",
@@ -81,8 +81,8 @@ namespace Talvavik
 					c.Register<Games.Base.Scenes.Login.LoginScene, Games.Base.Scenes.Login.LoginController> (scenes.login, true);					
 					c.Register<Games.Base.Scenes.Login.SignUpScene, Games.Base.Scenes.Login.SignUpController> (scenes.signup, true);
 					c.Register< Games.Base.Scenes.Lobby.LobbyScene, Games.Base.Scenes.Lobby.LobbyController> (scenes.sessScene, true);
-					c.Register< Games.Base.QuestScene.QuestScene, QuestController> (scenes.myqset, true);
-					c.Register< Games.Base.Sicbo.SicboScene> ("sicbo_scene", true);
+					c.Register< Games.Base.QuestScene.QuestScene, QuestController> (scenes.quest, true);
+					c.Register< Games.Base.Sicbo.SicboScene> (scenes.sicbo, true);
 					c.Register< Games.Base.OptionMenu.OptionMenu,OptionMenuController> (scenes.menu, true);					
 					c.Register<Games.Base.Scenes.ChatScene> (scenes.chatscene, true);
 					c.Register<Games.Base.Scenes.Naptien.NaptienScene> (scenes.topup, true);		

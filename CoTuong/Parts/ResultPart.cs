@@ -70,10 +70,10 @@ namespace CoTuong.Parts
                 Global.Application != Games.Base.Games.CoUp)
                 return;
             // The result must be a ChineseChessGameResult, or this cast throws.
-            Showresult((ChineseChessGameResult) obj.Result);
+            ShowResult((ChineseChessGameResult) obj.Result);
         }
 
-        void Showresult(ChineseChessGameResult result)
+        void ShowResult(ChineseChessGameResult result)
         {
             var winner = result.Winner;
             if (result.IsDraw)
