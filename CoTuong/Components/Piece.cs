@@ -31,7 +31,7 @@ namespace CoTuong.Components
     {
         public int Index;
         public bool IsUp;
-        private readonly List<BlockType> _list = new List<BlockType>();
+        private readonly List<BlockType> _queuedTypes = new List<BlockType>();
         public bool _lock;
         private Texture _pieceImg;
         private PieceState _state;
@@ -86,14 +86,14 @@ namespace CoTuong.Components
 
 
         /// <summary>
-        /// Applies only the last type queued in _list while locked, then clears the queue.
+        /// Applies only the last type queued in _queuedTypes while locked, then clears the queue.
         /// </summary>
         private void UnLock()
         {
             _lock = false;
-            if (_list == null || _list.Count == 0) return;
-            var type = _list[_list.Count - 1];
-            _list.Clear();
+            if (_queuedTypes == null || _queuedTypes.Count == 0) return;
+            var type = _queuedTypes[_queuedTypes.Count - 1];
+            _queuedTypes.Clear();
             Type = type;
         }
 
